@@ -1,0 +1,9 @@
+namespace D10IntegrationLib.Defines
+{
+    public enum PaddingStyle
+    {
+        PAD_RIGHT,
+        PAD_LEFT,
+        PAD_NONE
+    }
+}

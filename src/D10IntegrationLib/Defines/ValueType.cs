@@ -1,0 +1,10 @@
+namespace D10IntegrationLib.Defines
+{
+    public enum ValueType
+    {
+        bcd,
+        BYTE,
+        ascii,
+        RawByte
+    }
+}
