@@ -52,8 +52,8 @@ namespace D10IntegrationLib
 
             for (int i = 0; i < Tlv.Length; ++i)
             {
-                str += ((Tlv.Value[i] >> 4) + '0');
-                str += ((Tlv.Value[i] & 0xf) + '0');
+                str += (char)((Tlv.Value[i] >> 4) + '0');
+                str += (char)((Tlv.Value[i] & 0xf) + '0');
                 counter += 2;
             }
 

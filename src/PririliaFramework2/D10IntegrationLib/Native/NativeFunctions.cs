@@ -1,4 +1,6 @@
 namespace D10IntegrationLib.Native {
+    using D10IntegrationLib.Defines;
+    using D10IntegrationLib.Tlv;
     using D10IntegrationLib.Utils;
     using System;
     public class NativeFunctions {
@@ -169,5 +171,74 @@ namespace D10IntegrationLib.Native {
             return retVal;
         }
 
+        public enum OperationTypes {
+            SALE = TagsOfFields.TAG_ODEMEALMA_ISTEK,
+            END_OF_DAY = TagsOfFields.TAG_GUNSONU_ISTEK,
+            BANK_LIST = TagsOfFields.TAG_BANKALISTESI_ISTEK,
+            CONFIG_USAGE_CONFIRM = TagsOfFields.TAG_KONFIGURASYON_ISTEK,
+            TRANSACTION_INQUIRY = TagsOfFields.TAG_ISLEMSORGU_ISTEK,
+            ADDITIONAL_SLIP_COPY = TagsOfFields.TAG_EKNUSHAAL_ISTEK,
+            MAINTANENCE_START = TagsOfFields.TAG_BAKIMBASLAT_ISTEK,
+            POS_STATUS_INFORMATION = TagsOfFields.TAG_DURUMBILGILENDIRME_ISTEK,
+            TECHNICAL_CANCEL = TagsOfFields.TAG_TEKNIKIPTAL_ISTEK,
+            INFORMATION_QUERY = TagsOfFields.TAG_BILGISORGU_ISTEK,
+            INFORMATION_QUERY_RESPONSE = TagsOfFields.TAG_BILGISORGU_CEVAP,
+            BELBIM_KART_OKUMA = TagsOfFields.TAG_BILGISORGU_CEVAP,
+            POS_TO_POS = TagsOfFields.TAG_SERBESTMESAJ_ISTEK
+        }
+
+        public enum MponParamTags {
+            MP_TAG_MSGSEQID = TagsOfFields.TAG_MESAJSIRANO,
+            MP_TAG_SATIS_TIPI = TagsOfFields.TAG_ISLEMTIPI,
+            MP_TAG_ISLEM_TUTARI = TagsOfFields.TAG_TUTAR,
+            MP_TAG_CARD_ENTRY_MODE = TagsOfFields.TAG_POSEM,
+            MP_TAG_POS_EM = TagsOfFields.TAG_POSEM,
+            MP_TAG_SNK_PASSWORD = TagsOfFields.TAG_GuvenliKoparmaSifresi,
+            MP_TAG_ECR_OPTIONS = TagsOfFields.TAG_ECROPTIONS,
+            MP_TAG_SLIP_OPTION = TagsOfFields.TAG_SLIPTIPI,
+            MP_TAG_SLIP_TYPE = TagsOfFields.TAG_SLIPTIPI,
+            MP_TAG_SLIP_NO = TagsOfFields.TAG_SLIPBLOKNO,
+            MP_TAG_SLIP_MESSAGE = TagsOfFields.TAG_SLIPBLOGU,
+            MP_TAG_BANK_NO = TagsOfFields.TAG_ISSUERID,
+            MP_TAG_BATCHNO = TagsOfFields.TAG_BATCHNO,
+            MP_TAG_STANNO = TagsOfFields.TAG_STANNO,
+            MP_TAG_RNN = TagsOfFields.TAG_REFERANSNO,
+            MP_TAG_PROVIDER_ID = TagsOfFields.TAG_ACQUIRERID,
+            MP_TAG_ALT_ISLEM_TIPI = TagsOfFields.AltIslemTipi,
+            MP_TAG_BASILACAK_SLIP_SATIRI_KARAKTER_SAYISI = TagsOfFields.TAG_SLIPROW_CHARACTER_COUNT,
+            MP_TAG_BILGI_SORGU_TIPI = TagsOfFields.TAG_BILGISORGUTIPI,
+            MP_TAG_BAKIM_MODU = TagsOfFields.TAG_BAKIMTIPI,
+            MP_TAG_LOYALTY_POINT_APP_DATA = TagsOfFields.TAG_PUANSECIM,
+            MP_TAG_ODEME_EKRANI_GOSTERIM_SURESI_BANKA_LISTESI = TagsOfFields.TAG_TEMASSIZ_BANKA_SECIMI,
+            MP_TAG_TAKSIT_SAYISI = TagsOfFields.TAG_TAKSITSAYISI,
+            MP_TAG_ESNEK_VERI = TagsOfFields.TAG_ESNEK_VERI,
+            MP_TAG_KONFIG_ILE_ALAKALI_DAHILI_HATA_KODU = TagsOfFields.TAG_DAHILIHATAKODU,
+            MP_TAG_BANK_RESPONSE_CODE = TagsOfFields.TAG_BANKACEVAPKODU,
+            MP_TAG_UYGULAMA_LISTESI = TagsOfFields.TAG_UYGULAMALISTESI,
+            MP_TAG_ODEME_ISTEK = TagsOfFields.TAG_ODEMEALMA_ISTEK,
+            MP_TAG_ODEME_CEVAP = TagsOfFields.TAG_ODEMEALMA_CEVAP,
+            MP_TAG_KAYDET_IST = TagsOfFields.TAG_KAYDET_ISTEK,
+            MP_TAG_KAYDET_CEVAP = TagsOfFields.TAG_KAYDET_CEVAP,
+            MP_TAG_YAZDIR_IST = TagsOfFields.TAG_YAZDIR_ISTEK,
+            MP_TAG_YAZDIR_CEVAP = TagsOfFields.TAG_YAZDIR_CEVAP,
+            MP_TAG_SLIP_BLOCK_REQ = TagsOfFields.TAG_YAZICISATIRYAZDIR_ISTEK,
+            MP_TAG_GUNSONU_ISTEK = TagsOfFields.TAG_GUNSONU_ISTEK,
+            MP_TAG_CONFIG_USAGE_CONFIRM_REQ = TagsOfFields.TAG_KONFIGURASYON_ISTEK,
+            MP_TAG_CONFIG_USAGE_CONFIRM_RESP = TagsOfFields.TAG_KONFIGURASYON_CEVAP,
+            MP_TAG_DURUM_BILGILENDIRME = TagsOfFields.TAG_DURUMBILGILENDIRME_CEVAP,
+            // D10 mesajlarinda karsiligi olmayan alanlar: hicbir mesajda gelmeyen degerler
+            MP_TAG_APP_PRICE_LIST = -1,
+            MP_TAG_BELLEKSIZI = -2,
+            MP_TAG_NAKITBORCODEMESAKLAMATUTAR = -3,
+            MP_TAG_CASH_PAYMENT_IN_INST_DATA = -4,
+            MP_TAG_PAYMENT_DETAIL = -5
+        }
+
+        public enum FramingConstants {
+            STX = D10Constants.STX,
+            EOT = D10Constants.EOT,
+            ACK = D10Constants.ACK,
+            NAK = D10Constants.NAK
+        }
     }
 }

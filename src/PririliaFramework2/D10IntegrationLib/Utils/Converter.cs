@@ -26,7 +26,7 @@ namespace D10IntegrationLib.Utils {
             return str.ToString();
         }
 
-        public static T XmlStringToObject<T>(string xml) {
+        public static T XmlStringToObject<T>(this string xml) {
             StringReader strReader = null;
             XmlTextReader xmlReader = null;
             strReader = new StringReader(xml);

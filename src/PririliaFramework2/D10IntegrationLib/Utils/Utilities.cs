@@ -50,7 +50,7 @@ namespace D10IntegrationLib.Utils {
             return Guid.NewGuid().ToString().Replace("-", "").ToUpper();
         }
         #region BANK ERRORS
-        public static bool IsBankCodeSuccess (string bankCode) {
+        public static bool IsBankCodeSuccess (this string bankCode) {
             return bankCode == "00" || bankCode == "08" || bankCode == "11";
         }
         #endregion

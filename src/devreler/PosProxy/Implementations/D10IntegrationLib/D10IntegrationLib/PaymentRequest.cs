@@ -124,7 +124,7 @@ namespace D10IntegrationLib
         }
 
         [Tlv.Tag((int)Defines.TagValues.SlipTipi)]
-        internal int SlipOption { get; set; }
+        internal byte SlipOption { get; set; }
 
         /// <summary>
         /// Sadece poslink port uzerinden erisilebilen cihazlar icin izlenmelidir.(Slip yazma dogrudan slip merkezine yapilmalidir)
