@@ -366,8 +366,11 @@ namespace D10IntegrationLib.Tests
         [Fact]
         public void Eot_From_A_Second_Thread_Ends_The_Waiting_Payment()
         {
-            var waiting = Task.Run(() => Pay("10,99", NewRrn()));
-            Thread.Sleep(2500);
+            string rrn = NewRrn();
+            var waiting = Task.Run(() => Pay("10,99", rrn));
+            for (int i = 0; i < 200 && !(D10Bootstrapper.CurrentRrn == rrn && PaymentFlowStatus.OdemeIstekGonderildi); i++)
+                Thread.Sleep(100);
+            Thread.Sleep(500); // the payment now waits for the POS's answer
 
             var busy = Call("gunsonu", NewRrn());
             var eot = Call("eot", null);
