@@ -44,7 +44,7 @@ namespace D10PosStandIn
             public int Tag;
             public readonly Dictionary<int, byte[]> Fields = new Dictionary<int, byte[]>();
             public byte[] Get(int tag) { return Fields.TryGetValue(tag, out var v) ? v : null; }
-            public long? Number(int tag) { var v = Get(tag); return v == null ? (long?)null : long.Parse(Convert.ToHexString(v)); }
+            public long? Number(int tag) { return long.TryParse(Convert.ToHexString(Get(tag) ?? new byte[0]), out long n) ? n : (long?)null; }
         }
 
         class Txn

@@ -6,10 +6,12 @@ namespace D10IntegrationLib.Utils {
         /// <summary>
         /// iso-8859-9 (Turkce) kod sayfasi .NET'te ayrica kaydedilmelidir; kutuphane yuklenirken bir kez yapilir.
         /// </summary>
+#pragma warning disable CA2255 // kutuphane kendi kod sayfasini, hicbir public cagridan once kaydeder
         [ModuleInitializer]
         internal static void RegisterCodePages() {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
+#pragma warning restore CA2255
 
         public static string BytesToHex(this byte[] data) {
             return BytesToHex(data, 0, data.Length);
