@@ -52,7 +52,7 @@ namespace D10PosStandIn
             public int Batch, Stan, Acquirer, Installments;
             public long Amount, UsedPoints;
             public byte SaleType;
-            public string Card, Auth, RefNo, BankCode;
+            public string Card, Auth, BankCode;
             public DateTime Time;
             public bool Void;
         }
@@ -248,10 +248,7 @@ namespace D10PosStandIn
                 var query = belbimRead ? (BelbimRequestData, Turkish.GetBytes("KART:" + t.Card.Substring(12)))
                                        : (PuanBilgi, PointInfo());
                 if (!Send(BilgiSorguIstek, (BilgiSorguTipi, new byte[] { 0x01 }), (KartPrefix, Turkish.GetBytes(CardPrefix)), query))
-                {
-                    flowState = 0;
                     return;
-                }
                 if (belbimRead)
                 {
                     belbim = t;
@@ -320,10 +317,9 @@ namespace D10PosStandIn
         void SendPaymentAnswer(Txn t, bool withInstallments)
         {
             t.Time = DateTime.Now;
-            t.RefNo = t.Batch.ToString("D4") + t.Stan.ToString("D6");
             var fields = new List<(int, byte[])>
             {
-                (ReferansNo, Turkish.GetBytes(t.RefNo)), (OtorizasyonKodu, Turkish.GetBytes(t.Auth)), (DahiliHataKodu, Bcd(0, 2)),
+                (ReferansNo, Turkish.GetBytes(t.Batch.ToString("D4") + t.Stan.ToString("D6"))), (OtorizasyonKodu, Turkish.GetBytes(t.Auth)), (DahiliHataKodu, Bcd(0, 2)),
                 (Tutar, Bcd(t.Amount, 6)), (Posem, new byte[] { 0x01 }), (IslemTipi, new[] { t.SaleType }),
                 (AcquirerId, Bcd(t.Acquirer, 2)), (IssuerId, Bcd(t.Acquirer, 2)), (MerchantId, Turkish.GetBytes(Merchant(t.Acquirer))),
                 (TerminalId, Turkish.GetBytes(Terminal(t.Acquirer))), (BatchNo, Bcd(t.Batch, 3)), (StanNo, Bcd(t.Stan, 3)),

@@ -14,7 +14,7 @@ namespace D10IntegrationLib.Utils {
 #pragma warning restore CA2255
 
         public static string BytesToHex(this byte[] data) {
-            return BytesToHex(data, 0, data.Length);
+            return Converter.ByteArrayToHexString(data);
         }
 
         public static string BytesToHex(byte[] data, int offset, int count) {
