@@ -335,7 +335,8 @@ namespace D10IntegrationLib
                 }
                 else if (
                     StringHelper.Compare(this.paymentRequest.IslemTipi, "odeme")
-                    && D10Bootstrapper.LastRrn == this.paymentRequest.IstekReferansNumarasi)
+                    && D10Bootstrapper.LastRrn == this.paymentRequest.IstekReferansNumarasi
+                    && PaymentFlowStatus.OdemeIstekGonderildi)
                 {
                     LogUtil.Info("Önceki IstekReferansNumarasi ile son IstekReferansNumarasi aynı...");
                     OnlyReceiveMessage(D10SettingsManager.D10Settings.D10MsgDurationTimeout);

@@ -98,6 +98,8 @@ namespace D10IntegrationLib.Tests
         public void Odeme_Completes_And_Stores_The_Payment()
         {
             string rrn = NewRrn();
+            // refused before anything was sent: the same reference number is paid afresh
+            Assert.Equal(4, Pay("20,0", rrn).Result.ResultCode);
 
             var response = Pay("20,00", rrn, r => { r.SatisTipi = "taksitlisatis"; r.TaksitSayisi = "3"; });
 
