@@ -168,8 +168,7 @@ namespace D10IntegrationLib
                     if (dahiliHataKoduTag != null)
                     {
                         int dhkValue = -1;
-                        int.TryParse(dahiliHataKoduTag.value, out dhkValue);
-                        if (dhkValue != 0)
+                        if (!int.TryParse(dahiliHataKoduTag.value, out dhkValue) || dhkValue != 0)
                         {
                             throw new D10Exception(D10ErrorCodes.UnexpectedReversalResponse, "DahiliHataKodu: " + dahiliHataKoduTag.value);
                         }
