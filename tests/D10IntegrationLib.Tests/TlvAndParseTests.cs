@@ -1,7 +1,12 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using D10IntegrationLib;
+using D10IntegrationLib.Communication;
 using D10IntegrationLib.Defines;
 using D10IntegrationLib.Native;
 using Xunit;
@@ -142,6 +147,32 @@ namespace D10IntegrationLib.Tests
                          (list[1].AcquirerId, list[1].MerchantId, list[1].TerminalId, list[1].ToplamIslemSayisi, list[1].Tutar));
             Assert.Equal(withBatch ? "000007" : null, list[1].BatchNo);
             Assert.Null(GunSonuBilgi.GetGunsonuList(record + "00"));
+        }
+
+        [Fact]
+        public void TcpServer_Counts_A_Packet_Sent_In_Two_Chunks_And_Opens_Again_After_Close()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new TcpServerCommunication(port.ToString());
+
+            for (int round = 0; round < 2; round++)
+            {
+                server.Open();
+                using (var pos = new TcpClient("127.0.0.1", port))
+                {
+                    Thread.Sleep(300); // accepted
+                    var receive = Task.Run(() => server.ReceiveData(5, 3000));
+                    pos.GetStream().Write(new byte[] { 1, 2, 3 });
+                    Thread.Sleep(200);
+                    pos.GetStream().Write(new byte[] { 4, 5 });
+
+                    Assert.Equal((CommunicationStatus.Success, 5), (receive.Result.CommunicationStatus, receive.Result.ReceivedDataSize));
+                    server.Close();
+                }
+            }
         }
     }
 }

@@ -10,7 +10,7 @@ namespace D10IntegrationLib.Communication
     public class TcpServerCommunication : ICommunication
     {
         private readonly IPEndPoint endPoint;
-        private readonly Socket server;
+        private Socket server;
 
         private readonly int portNo;
 
@@ -94,6 +94,7 @@ namespace D10IntegrationLib.Communication
             isOpen = false;
 
             server.Close();
+            server = new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
             client?.Close();
 
             garbageclient?.Close();
@@ -226,7 +227,7 @@ namespace D10IntegrationLib.Communication
                     LogUtil.Info("Received: " + ConvertUtils.BytesToHex(buffer));
                     LogUtil.Info("Receive success.");
 
-                    rtnValue = new ReceivedPacket(CommunicationStatus.Success, received, buffer);
+                    rtnValue = new ReceivedPacket(CommunicationStatus.Success, evenSum, buffer);
                 }
                 catch (SocketException ex)
                 {
