@@ -119,9 +119,9 @@ namespace D10IntegrationLib
                 PaymentFlowStatus.ResetStatus();
                 response = paymentOperation.DoSale();
 
-                var execptedReceiveTag = request.OperationType + 0x400;
+                var expectedReceiveTag = request.OperationType + 0x400;
 
-                execptedReceiveTag = SelnoniaBelbimAkisi(request, response, paymentOperation, execptedReceiveTag);
+                expectedReceiveTag = BelbimKartOkumaAkisi(request, response, paymentOperation, expectedReceiveTag);
 
                 if (StringHelper.Compare(request.IslemTipi, ApiConstants.IslemTipiOdeme) || StringHelper.Compare(request.IslemTipi, ApiConstants.IslemTipiGelismisOdeme))
                 {
@@ -184,7 +184,7 @@ namespace D10IntegrationLib
                 {
                     LogUtil.Info("BakimBaslat islemi icin postan bir cevap beklenmiyor.");
                 }
-                else if (execptedReceiveTag != paymentOperation.receivedTag && response.Result.ResultCode == 0)
+                else if (expectedReceiveTag != paymentOperation.receivedTag && response.Result.ResultCode == 0)
                 {
                     LogUtil.Error("Beklenmeyen bir mesaj alindi.");
                     response.Result = Result.Create(D10ErrorCodes.CouldNotGetExpectedMessageFromPos);
@@ -356,18 +356,18 @@ namespace D10IntegrationLib
             op.PaymentResponse.PaymentCompleted = true;
         }
 
-        private static int SelnoniaBelbimAkisi(PaymentRequest request, PaymentResponse response, PaymentOperation op, int execptedReceiveTag)
+        private static int BelbimKartOkumaAkisi(PaymentRequest request, PaymentResponse response, PaymentOperation op, int expectedReceiveTag)
         {
             if (request.OperationType == (int)TxnTypes.BelbimKartokumaIstegi && request.SatisTipi == "belbimkartokuma")
             {
                 if (!String.IsNullOrEmpty(request.BelbimCommandData))
                 {
-                    execptedReceiveTag = (int)TxnTypes.OdemeIstekDevamEt;
+                    expectedReceiveTag = (int)TxnTypes.OdemeIstekDevamEt;
                 }
                 else
                 {
                     response.PaymentCompleted = true;
-                    execptedReceiveTag = op.receivedTag;
+                    expectedReceiveTag = op.receivedTag;
                     PaymentFlowStatus.KaydetIstekGonderildi = true;
                     PaymentFlowStatus.KaydetCevapAlindi = true;
                     PaymentFlowStatus.KaydetCevapDahiliHataKodu = 0;
@@ -378,7 +378,7 @@ namespace D10IntegrationLib
                 }
             }
 
-            return execptedReceiveTag;
+            return expectedReceiveTag;
         }
 
         private static void SendEotData()

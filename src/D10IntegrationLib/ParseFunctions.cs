@@ -48,13 +48,10 @@ namespace D10IntegrationLib
 
         public static bool parseUygulamaListesi(NativeFunctions.TagData Tlv, ref string str, List<ApplicationInfo> message)
         {
-            int counter = 0;
-
             for (int i = 0; i < Tlv.Length; ++i)
             {
                 str += (char)((Tlv.Value[i] >> 4) + '0');
                 str += (char)((Tlv.Value[i] & 0xf) + '0');
-                counter += 2;
             }
 
             if (Tlv.Length % 12 != 0) return false;
@@ -258,14 +255,14 @@ namespace D10IntegrationLib
             List<QrBankListResponse> list = new List<QrBankListResponse>();
 
             byte[] arr = Converter.HexStringToByteArray(hex);
-            int lenght = 4;
+            int length = 4;
 
-            int count = arr.Length / lenght;
+            int count = arr.Length / length;
             for (int i = 0; i < count; i++)
             {
                 QrBankListResponse banka = new QrBankListResponse();
 
-                int ind = i * lenght;
+                int ind = i * length;
                 byte[] acqID = new byte[2];
                 acqID[0] = arr[ind];
                 ++ind;

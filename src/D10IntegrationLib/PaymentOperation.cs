@@ -654,8 +654,8 @@ namespace D10IntegrationLib
             {
                 ByteUtils.MemCpy(input, tagInfo.val, 2 * tagInfo.minLength);
                 ByteUtils.AsciiNumsToBcd(input, 2 * tagInfo.minLength);
-                bool httpResult = NativeFunctions.AppendData(tag, tagInfo.minLength, input, ref tlvPacket);
-                LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.minLength, BitConverter.ToString(input, 0, tagInfo.minLength).Replace("-", ""), httpResult));
+                bool appendResult = NativeFunctions.AppendData(tag, tagInfo.minLength, input, ref tlvPacket);
+                LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.minLength, BitConverter.ToString(input, 0, tagInfo.minLength).Replace("-", ""), appendResult));
             }
             else if (tagInfo.type == ValueType.ascii)
             {
@@ -665,15 +665,15 @@ namespace D10IntegrationLib
                 if (!string.IsNullOrEmpty(asciiChart))
                 {
                     // append len of chart
-                    bool httpResult = NativeFunctions.AppendData(tag, asciiChart.Length, tagInfo.val, ref tlvPacket);
-                    LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, asciiChart.Length, BitConverter.ToString(tagInfo.val, 0, asciiChart.Length).Replace("-", ""), httpResult));
+                    bool appendResult = NativeFunctions.AppendData(tag, asciiChart.Length, tagInfo.val, ref tlvPacket);
+                    LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, asciiChart.Length, BitConverter.ToString(tagInfo.val, 0, asciiChart.Length).Replace("-", ""), appendResult));
                 }
             }
             else if (tagInfo.type == ValueType.RawByte)
             {
                 // append len of chart
-                bool httpResult = NativeFunctions.AppendData(tag, tagInfo.variableLen, tagInfo.val, ref tlvPacket);
-                LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.variableLen, BitConverter.ToString(tagInfo.val, 0, tagInfo.variableLen).Replace("-", ""), httpResult));
+                bool appendResult = NativeFunctions.AppendData(tag, tagInfo.variableLen, tagInfo.val, ref tlvPacket);
+                LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.variableLen, BitConverter.ToString(tagInfo.val, 0, tagInfo.variableLen).Replace("-", ""), appendResult));
             }
             else
             {
@@ -683,22 +683,22 @@ namespace D10IntegrationLib
                     if (tagInfo.variableLen > 0)
                     {
                         // append len
-                        bool httpResult = NativeFunctions.AppendData(tag, tagInfo.variableLen, tagInfo.val, ref tlvPacket);
-                        LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.variableLen, BitConverter.ToString(tagInfo.val, 0, tagInfo.variableLen).Replace("-", ""), httpResult));
+                        bool appendResult = NativeFunctions.AppendData(tag, tagInfo.variableLen, tagInfo.val, ref tlvPacket);
+                        LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.variableLen, BitConverter.ToString(tagInfo.val, 0, tagInfo.variableLen).Replace("-", ""), appendResult));
                     }
                     else
                     {
                         string asciiChart = System.Text.Encoding.GetEncoding("iso-8859-9").GetString(tagInfo.val);
                         asciiChart = asciiChart.Replace(System.Text.Encoding.ASCII.GetString(new byte[1]), ""); // 00 value remove for chart. Missing Fill Char removal.
                         // append len of chart
-                        bool httpResult = NativeFunctions.AppendData(tag, asciiChart.Length, tagInfo.val, ref tlvPacket);
-                        LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, asciiChart.Length, BitConverter.ToString(tagInfo.val, 0, asciiChart.Length).Replace("-", ""), httpResult));
+                        bool appendResult = NativeFunctions.AppendData(tag, asciiChart.Length, tagInfo.val, ref tlvPacket);
+                        LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, asciiChart.Length, BitConverter.ToString(tagInfo.val, 0, asciiChart.Length).Replace("-", ""), appendResult));
                     }
                 }
                 else
                 {
-                    bool httpResult = NativeFunctions.AppendData(tag, tagInfo.minLength, tagInfo.val, ref tlvPacket);
-                    LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.minLength, BitConverter.ToString(tagInfo.val, 0, tagInfo.minLength).Replace("-", ""), httpResult));
+                    bool appendResult = NativeFunctions.AppendData(tag, tagInfo.minLength, tagInfo.val, ref tlvPacket);
+                    LogUtil.Info(string.Format("AppendData({0:X6}, {1}, {2}) Result: {3}", tag, tagInfo.minLength, BitConverter.ToString(tagInfo.val, 0, tagInfo.minLength).Replace("-", ""), appendResult));
                 }
             }
         }
@@ -1001,12 +1001,12 @@ namespace D10IntegrationLib
             else if (tag.tag == (int)NativeFunctions.MponParamTags.MP_TAG_ESNEK_VERI &&
                 this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.POS_TO_POS)
             {
-                string value2 = value.ToString();
-                byte[] val2 = System.Text.Encoding.GetEncoding("iso-8859-9").GetBytes(value2);
+                string valueStr = value.ToString();
+                byte[] valueBytes = System.Text.Encoding.GetEncoding("iso-8859-9").GetBytes(valueStr);
 
                 ByteUtils.Memset(tagInfo.val, 0, tagInfo.val.Length);
-                ByteUtils.MemCpy(tagInfo.val, val2, val2.Length);
-                tagInfo.variableLen = val2.Length;
+                ByteUtils.MemCpy(tagInfo.val, valueBytes, valueBytes.Length);
+                tagInfo.variableLen = valueBytes.Length;
                 return tagInfo.variableLen;
             }
 
@@ -1022,25 +1022,25 @@ namespace D10IntegrationLib
             }
             else if (tagInfo.type == ValueType.ascii)
             {
-                string value2 = value.ToString();
+                string valueStr = value.ToString();
                 ByteUtils.Memset(tagInfo.val, 0, tagInfo.val.Length);
-                ByteUtils.MemCpy(tagInfo.val, System.Text.Encoding.GetEncoding("iso-8859-9").GetBytes(value2), value2.Length);
+                ByteUtils.MemCpy(tagInfo.val, System.Text.Encoding.GetEncoding("iso-8859-9").GetBytes(valueStr), valueStr.Length);
             }
             else if (tagInfo.type == ValueType.RawByte)
             {
-                string value2 = value.ToString();
-                byte[] val2;
+                string valueStr = value.ToString();
+                byte[] valueBytes;
                 try
                 {
-                    val2 = Converter.HexStringToByteArray(value2);
+                    valueBytes = Converter.HexStringToByteArray(valueStr);
                 }
                 catch (Exception)
                 {
                     throw new D10Exception(D10ErrorCodes.RequestMissingOrIncorrectField, propInfo.Name + " alanı eksik veya hatalı.");
                 }
 
-                tagInfo.variableLen = val2.Length;
-                ByteUtils.MemCpy(tagInfo.val, val2, val2.Length);
+                tagInfo.variableLen = valueBytes.Length;
+                ByteUtils.MemCpy(tagInfo.val, valueBytes, valueBytes.Length);
             }
 
             return value.ToString().Length;
@@ -1262,10 +1262,10 @@ namespace D10IntegrationLib
             NativeFunctions.TagData tagData = new NativeFunctions.TagData();
             tagData.Value = new byte[TDataTmpFrame.Length];
 
-            bool httpResult = NativeFunctions.FindTag(tag, ref tagData, TDataTmpFrame);
-            LogUtil.Info(string.Format("FindTag({0:X6}) : {1}", tag, httpResult));
+            bool tagFound = NativeFunctions.FindTag(tag, ref tagData, TDataTmpFrame);
+            LogUtil.Info(string.Format("FindTag({0:X6}) : {1}", tag, tagFound));
 
-            if (!httpResult) return false;
+            if (!tagFound) return false;
 
             TagInfo_st tagInfo = TagInfo.GetTagInfo(tag);
             if (tagInfo == null)
@@ -1337,8 +1337,7 @@ namespace D10IntegrationLib
                 ByteUtils.bcd2Ascii(tagData.Value, ref strResult, tagData.Length);
                 ByteUtils.MemCpy(tagInfo.val, System.Text.Encoding.ASCII.GetBytes(strResult), tagData.Length * 2);
 
-                double _out = 0;
-                if (!double.TryParse(strResult, out _out))
+                if (!double.TryParse(strResult, out _))
                 {
                     return false;
                 }
@@ -1417,13 +1416,13 @@ namespace D10IntegrationLib
             {
                 if (rMessage.isMandatory == false)
                 {
-                    bool oneOlan = true;
+                    bool gonderilmeyecek = true;
                     TagInfo_st tagInfo = TagInfo.GetTagInfo(rMessage.tag);
                     for (int i = 0; i < tagInfo.val.Length; i++)
                     {
                         if (!ByteUtils.Memcmp(tagInfo.val, new byte[] { 0xFF }, 1, i))
                         {
-                            oneOlan = false;
+                            gonderilmeyecek = false;
                             break;
                         }
                     }
@@ -1434,17 +1433,17 @@ namespace D10IntegrationLib
                         {
                             if (rMessage.tag == (int)NativeFunctions.MponParamTags.MP_TAG_BASILACAK_SLIP_SATIRI_KARAKTER_SAYISI && (this.paymentRequest.SlipSatiriKarakterSayisi == null || this.paymentRequest.SlipSatiriKarakterSayisi == 0))
                             {
-                                oneOlan = true;
+                                gonderilmeyecek = true;
                             }
 
                             if (rMessage.tag == (int)NativeFunctions.MponParamTags.MP_TAG_PROVIDER_ID && !D10SettingsManager.D10Settings.SendAcquirerIdOnInternalConfigMsg)
                             {
-                                oneOlan = true;
+                                gonderilmeyecek = true;
                             }
                         }
                     }
 
-                    if (oneOlan == true) continue;
+                    if (gonderilmeyecek) continue;
                 }
                 mesajText += buildMessageFlowText(rMessage.tag);
                 messageAppend(rMessage.tag);
@@ -1537,21 +1536,21 @@ namespace D10IntegrationLib
             {
                 LogUtil.Info("Konfigurasyon Cevap Alindi");
 
-                string dahiliHataKodu = "";
-                if (!ParseTLVTag((int)NativeFunctions.MponParamTags.MP_TAG_KONFIG_ILE_ALAKALI_DAHILI_HATA_KODU, response, ref dahiliHataKodu, null))
+                string dahiliHataKoduStr = "";
+                if (!ParseTLVTag((int)NativeFunctions.MponParamTags.MP_TAG_KONFIG_ILE_ALAKALI_DAHILI_HATA_KODU, response, ref dahiliHataKoduStr, null))
                 {
                     LogUtil.Error("DahiliHataKodu bulunamadi.");
                     return;
                 }
 
-                int dahiliHataKodu1;
-                if (!int.TryParse(dahiliHataKodu, out dahiliHataKodu1))
+                int dahiliHataKodu;
+                if (!int.TryParse(dahiliHataKoduStr, out dahiliHataKodu))
                 {
                     LogUtil.Error("DahiliHataKodu parse edilemedi.");
                     return;
                 }
 
-                if (dahiliHataKodu1 == 0)
+                if (dahiliHataKodu == 0)
                 {
                     D10Bootstrapper.BootstrapCalled = true;
                     if (this.paymentRequest.EcrSecenekleriHex != null)
@@ -1570,15 +1569,15 @@ namespace D10IntegrationLib
                 PaymentFlowStatus.OdemeCevapAlindi = true;
                 LogUtil.Info("Odeme Cevap Alindi");
 
-                string possibleKangaroo = "";
-                if (!ParseTLVTag((int)NativeFunctions.MponParamTags.MP_TAG_POS_EM, response, ref possibleKangaroo, null))
+                string posemStr = "";
+                if (!ParseTLVTag((int)NativeFunctions.MponParamTags.MP_TAG_POS_EM, response, ref posemStr, null))
                 {
                     LogUtil.Info("Posem bilgisi bulunamadi.");
                 }
                 else
                 {
                     int posem;
-                    if (!int.TryParse(possibleKangaroo, out posem))
+                    if (!int.TryParse(posemStr, out posem))
                     {
                         LogUtil.Info("Posem degeri parse edilemedi.");
                     }

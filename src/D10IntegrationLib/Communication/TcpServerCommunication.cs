@@ -189,11 +189,11 @@ namespace D10IntegrationLib.Communication
 
         public ReceivedPacket ReceiveData(int expectedDataSize, int receiveTimeout)
         {
-            var retries = 0;
+            var receiveWaitedMs = 0;
 
             ResetCancelStatus();
 
-            LogUtil.Warn($"Remaining time: {receiveTimeout - retries}");
+            LogUtil.Warn($"Remaining time: {receiveTimeout - receiveWaitedMs}");
 
             ReceivedPacket rtnValue;
 
@@ -205,16 +205,16 @@ namespace D10IntegrationLib.Communication
 
                     client.ReceiveTimeout = 1000;
 
-                    var evenSum = 0;
+                    var receivedTotal = 0;
                     var received = 0;
                     byte[] buffer = new byte[expectedDataSize];
                     SocketError errorCode;
 
-                    while (evenSum < expectedDataSize)
+                    while (receivedTotal < expectedDataSize)
                     {
-                        received = client.Receive(buffer, evenSum, expectedDataSize - evenSum, SocketFlags.None, out errorCode);
+                        received = client.Receive(buffer, receivedTotal, expectedDataSize - receivedTotal, SocketFlags.None, out errorCode);
 
-                        evenSum += received;
+                        receivedTotal += received;
 
                         if (errorCode != SocketError.Success)
                             throw new SocketException((int) errorCode);
@@ -223,22 +223,22 @@ namespace D10IntegrationLib.Communication
                             throw new SocketException((int) SocketError.NotConnected);
                     }
 
-                    LogUtil.Info($"{evenSum} bytes received.");
+                    LogUtil.Info($"{receivedTotal} bytes received.");
                     LogUtil.Info("Received: " + ConvertUtils.BytesToHex(buffer));
                     LogUtil.Info("Receive success.");
 
-                    rtnValue = new ReceivedPacket(CommunicationStatus.Success, evenSum, buffer);
+                    rtnValue = new ReceivedPacket(CommunicationStatus.Success, receivedTotal, buffer);
                 }
                 catch (SocketException ex)
                 {
                     if (ex.SocketErrorCode != SocketError.TimedOut)
                         Thread.Sleep(1000);
 
-                    retries += client.ReceiveTimeout;
+                    receiveWaitedMs += client.ReceiveTimeout;
 
-                    if (retries < receiveTimeout)
+                    if (receiveWaitedMs < receiveTimeout)
                     {
-                        LogUtil.Warn($"Remaining time: {receiveTimeout - retries} - Receive will be retried - " +
+                        LogUtil.Warn($"Remaining time: {receiveTimeout - receiveWaitedMs} - Receive will be retried - " +
                                      $"SocketErrorCode: {ex.SocketErrorCode} ({(int) ex.SocketErrorCode})");
                     }
                     else

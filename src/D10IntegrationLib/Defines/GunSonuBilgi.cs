@@ -50,9 +50,9 @@ namespace D10IntegrationLib.Defines
             for(int index = 0; index < hexVal.Length;index+=byteLength)
             {
                 String unit = hexVal.Substring(index, byteLength);
-                GunSonuBilgi aBankinResult = new GunSonuBilgi();
+                GunSonuBilgi gunSonuBilgi = new GunSonuBilgi();
 
-                var members = aBankinResult.GetType().GetFields();
+                var members = gunSonuBilgi.GetType().GetFields();
 
                 foreach (var mi in members)
                 {
@@ -62,21 +62,21 @@ namespace D10IntegrationLib.Defines
                         String value = unit.Substring(att.Index * 2, att.Length * 2);
                         if (att.Encoding == "ascii")
                         {
-                            mi.SetValue(aBankinResult, System.Text.Encoding.GetEncoding("iso-8859-9").GetString(Converter.HexStringToByteArray(value)).Replace(System.Text.Encoding.ASCII.GetString(new byte[] { 0x00 }),""));
+                            mi.SetValue(gunSonuBilgi, System.Text.Encoding.GetEncoding("iso-8859-9").GetString(Converter.HexStringToByteArray(value)).Replace(System.Text.Encoding.ASCII.GetString(new byte[] { 0x00 }),""));
                         }
                         else
                         {
-                            mi.SetValue(aBankinResult, value);
+                            mi.SetValue(gunSonuBilgi, value);
                         }
                     }
                 }
 
                 if(byteLength == instanceWithBatchLength * 2)
                 {
-                    aBankinResult.BatchNo = unit.Substring(byteLength - 6, 6);
+                    gunSonuBilgi.BatchNo = unit.Substring(byteLength - 6, 6);
                 }
 
-                result.Add(aBankinResult);
+                result.Add(gunSonuBilgi);
 
             }
             return result;
