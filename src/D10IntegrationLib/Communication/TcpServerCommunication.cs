@@ -66,12 +66,13 @@ namespace D10IntegrationLib.Communication
         {
             LogUtil.Info("Waiting for a connection...");
 
-            while (isOpen)
+            var listener = server;
+            while (isOpen && listener == server)
             {
                 try
                 {
                     garbageclient = client;
-                    client = server.Accept();
+                    client = listener.Accept();
 
                     LogUtil.Info($"New connection accepted from: {(IPEndPoint) client.RemoteEndPoint}");
 
