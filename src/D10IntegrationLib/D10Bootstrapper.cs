@@ -58,11 +58,11 @@ namespace D10IntegrationLib
             string actCommType = D10SettingsManager.D10Settings.ConnectionType.ToLower();
             if (!commManager.IsSelected())
             {
-                if (actCommType == "serial")
+                if (actCommType == ApiConstants.CommTypeSerial)
                 {
                     commManager.SelectMedia(CommunicationType.SERIAL);
                 }
-                else if (actCommType == "ethernet")
+                else if (actCommType == ApiConstants.CommTypeEthernet)
                 {
                     commManager.SelectMedia(CommunicationType.TCPIP);
                 }
@@ -76,7 +76,7 @@ namespace D10IntegrationLib
 
         public static void DetermineInternalConfig()
         {
-            if (StringHelper.Equals(CurrentTxnType, "konfigurasyon")) return; //Recursive call olmasin diye
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IsleTipiEcrOptions)) return; //Recursive call olmasin diye
             if (!BootstrapCalled)
             {
                 LogUtil.Info("SetInternalConfig - Case 1");
@@ -85,7 +85,7 @@ namespace D10IntegrationLib
             }
 
             // Normal Islem ise
-            if (StringHelper.Equals(CurrentTxnType, "odeme") && !StringHelper.Equals(CurrentRrn, LastRrn))
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiOdeme) && !StringHelper.Equals(CurrentRrn, LastRrn))
             {
                 LogUtil.Info("SetInternalConfig - Case 2");
                 SetInternalConfig();
@@ -93,8 +93,8 @@ namespace D10IntegrationLib
             }
 
             // Gelismis Odeme Islemi ise.
-            if (StringHelper.Equals(CurrentTxnType, "gelismisodeme") &&
-                StringHelper.Equals(CurrGelismisOdemeAdimi, "odemebaslat"))
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiGelismisOdeme) &&
+                StringHelper.Equals(CurrGelismisOdemeAdimi, ApiConstants.GelismisOdemeAdimlari.OdemeBaslat))
             {
                 LogUtil.Info("SetInternalConfig - Case 3");
                 SetInternalConfig();
@@ -108,12 +108,12 @@ namespace D10IntegrationLib
             EcrOptions ecrOption = new EcrOptions();
             ecrOption.SliplerPostaBasilacak = D10SettingsManager.D10Settings.PrintSlipsOnPos;
             ecrOption.DigitalSlipDestekleniyor = D10SettingsManager.D10Settings.DigitalSlipDestekleniyor;
-            if (StringHelper.Equals(CurrentTxnType, "odeme"))
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiOdeme))
             {
                 ecrOption.PosDurumBilgilendirmeMesajiGondersin = CurrPosDurumBilgilendirmeGondersinMi;
             }
-            else if (StringHelper.Equals(CurrentTxnType, "gelismisodeme") &&
-                     StringHelper.Equals(CurrGelismisOdemeAdimi, "odemebaslat"))
+            else if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiGelismisOdeme) &&
+                     StringHelper.Equals(CurrGelismisOdemeAdimi, ApiConstants.GelismisOdemeAdimlari.OdemeBaslat))
             {
                 ecrOption.PosDurumBilgilendirmeMesajiGondersin = CurrPosDurumBilgilendirmeGondersinMi;
                 ecrOption.BilgiSorguMesajiIcerisindePuanBilgileriGonderilsin = CurrBilgiSorguIcindePuanGonderilsinMi;
@@ -140,14 +140,14 @@ namespace D10IntegrationLib
                 dbManager.SaveEcrOptions(cfg);
             }
 
-            if (StringHelper.Equals(CurrentTxnType, "odeme"))
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiOdeme))
             {
                 if (ecrOption.PosDurumBilgilendirmeMesajiGondersin) CmtEnableGePosOptions[3] |= 0x04;
                 else CmtEnableGePosOptions[3] &= unchecked((byte)~0x04);
             }
 
-            if (StringHelper.Equals(CurrentTxnType, "gelismisodeme") &&
-                StringHelper.Equals(CurrGelismisOdemeAdimi, "odemebaslat"))
+            if (StringHelper.Equals(CurrentTxnType, ApiConstants.IslemTipiGelismisOdeme) &&
+                StringHelper.Equals(CurrGelismisOdemeAdimi, ApiConstants.GelismisOdemeAdimlari.OdemeBaslat))
             {
                 if (ecrOption.PosDurumBilgilendirmeMesajiGondersin) CmtEnableGePosOptions[3] |= 0x04;
                 else CmtEnableGePosOptions[3] &= unchecked((byte)~0x04);
@@ -191,7 +191,7 @@ namespace D10IntegrationLib
             {
                 paymentRequest.EcrOption = ecrOptions;
                 paymentRequest.EcrSecenekleriHex = CurrentEcrOptions;
-                paymentRequest.IslemTipi = "konfigurasyon";
+                paymentRequest.IslemTipi = ApiConstants.IsleTipiEcrOptions;
                 paymentRequest.IstekReferansNumarasi = Guid.NewGuid().ToString().Replace("-", "");
                 paymentRequest.IsInternalConfigCall = true; // Bu islem IntenralConfigCall
 
@@ -204,7 +204,7 @@ namespace D10IntegrationLib
                 PaymentOperation po = new PaymentOperation(paymentRequest);
                 response = po.DoSale();
 
-                string hexTagVal = 0xDFEE29.ToString("X6");
+                string hexTagVal = ((int)TagValues.DahiliHataKodu).ToString("X6");
                 Tag tag = response.PaymentDataList.Find(a => a.tag == hexTagVal);
                 if (tag != null)
                 {

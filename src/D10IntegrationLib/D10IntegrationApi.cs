@@ -358,7 +358,7 @@ namespace D10IntegrationLib
 
         private static int BelbimKartOkumaAkisi(PaymentRequest request, PaymentResponse response, PaymentOperation op, int expectedReceiveTag)
         {
-            if (request.OperationType == (int)TxnTypes.BelbimKartokumaIstegi && request.SatisTipi == "belbimkartokuma")
+            if (request.OperationType == (int)TxnTypes.BelbimKartokumaIstegi && request.SatisTipi == ApiConstants.SatisTipiBelbimKartOkuma)
             {
                 if (!String.IsNullOrEmpty(request.BelbimCommandData))
                 {
@@ -372,7 +372,7 @@ namespace D10IntegrationLib
                     PaymentFlowStatus.KaydetCevapAlindi = true;
                     PaymentFlowStatus.KaydetCevapDahiliHataKodu = 0;
                     response.Result = Result.Create(D10ErrorCodes.Success);
-                    CommunicationManager.GetInstance().SendData(new byte[] { 0x04 }, 1);
+                    CommunicationManager.GetInstance().SendData(new byte[] { D10Constants.EOT }, 1);
                     LogUtil.Info($"TimeoutAfterSending: {D10SettingsManager.D10Settings.TimeoutAfterSending}");
                     Thread.Sleep(D10SettingsManager.D10Settings.TimeoutAfterSending);
                 }
@@ -385,7 +385,7 @@ namespace D10IntegrationLib
         {
             try
             {
-                CommunicationManager.GetInstance().SendData(new byte[] { 0x04 }, 1);
+                CommunicationManager.GetInstance().SendData(new byte[] { D10Constants.EOT }, 1);
             }
             catch (D10Exception ex)
             {

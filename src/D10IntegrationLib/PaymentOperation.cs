@@ -82,7 +82,7 @@ namespace D10IntegrationLib
 
             tlvPacket = new NativeFunctions.TlvPacket();
             tlvPacket.Length = 0;
-            tlvPacket.Data = new byte[4096];
+            tlvPacket.Data = new byte[D10Constants.MaxTlvDataLen];
         }
 
         /// <summary>
@@ -106,15 +106,15 @@ namespace D10IntegrationLib
 
                 #region [IsIslemTipi]
 
-                if (StringHelper.Compare(this.paymentRequest.IslemTipi, "odeme"))
+                if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiOdeme))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.SALE;
                     isSaleTypeConverted = ConvertSatisTipi();
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "gelismisodeme"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGelismisOdeme))
                 {
                     if (string.IsNullOrEmpty(this.paymentRequest.GelismisOdemeAdimi)
-                        || (this.paymentRequest.GelismisOdemeAdimi != "odemebaslat" && this.paymentRequest.GelismisOdemeAdimi != "odemebitir"))
+                        || (this.paymentRequest.GelismisOdemeAdimi != ApiConstants.GelismisOdemeAdimlari.OdemeBaslat && this.paymentRequest.GelismisOdemeAdimi != ApiConstants.GelismisOdemeAdimlari.OdemeBitir))
                     {
                         throw new D10Exception(D10ErrorCodes.RequestMissingOrIncorrectField, "Islem tipi gelismisodeme ise gelismisodemeadimi dolu olmalidir ve dogru degeri almadlidir. mevcut deger " + this.paymentRequest?.GelismisOdemeAdimi);
                     }
@@ -122,48 +122,48 @@ namespace D10IntegrationLib
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.SALE;
                     isSaleTypeConverted = ConvertSatisTipi();
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "gunsonu"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGunsonu))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.END_OF_DAY;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "bankalistesi"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBankaListesi))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.BANK_LIST;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "konfigurasyon"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IsleTipiEcrOptions))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.CONFIG_USAGE_CONFIRM;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "islemsorgu"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiIslemSorgu))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.TRANSACTION_INQUIRY;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "eknusha"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiEkNusha))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "bakimbaslat"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBakimBaslat))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.MAINTANENCE_START;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "durumbilgilendirme"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiDurumBilgilendirme))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.POS_STATUS_INFORMATION;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "teknikiptal"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiTeknikIptal))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.TECHNICAL_CANCEL;
-                    this.paymentRequest.TagSaleType = 48;
+                    this.paymentRequest.TagSaleType = (int)SaleTypes.IPTAL;
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "bilgisorgu"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBilgiSorgu))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.INFORMATION_QUERY;
-                    if (this.paymentRequest.SatisTipi == "belbimkartokuma")
+                    if (this.paymentRequest.SatisTipi == ApiConstants.SatisTipiBelbimKartOkuma)
                     {
                         this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.BELBIM_KART_OKUMA;
                     }
                 }
-                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, "serbestmesaj"))
+                else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiSerbestMesaj))
                 {
                     this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.POS_TO_POS;
 
@@ -208,7 +208,7 @@ namespace D10IntegrationLib
                             throw new D10Exception(D10ErrorCodes.PriceFieldFormatError, "tutar format hatası " + paymentRequest.Tutar);
                         }
                     }
-                    else if (this.paymentRequest.IslemTipi != "gelismisodeme" && this.paymentRequest.GelismisOdemeAdimi != "odemebitir")
+                    else if (this.paymentRequest.IslemTipi != ApiConstants.IslemTipiGelismisOdeme && this.paymentRequest.GelismisOdemeAdimi != ApiConstants.GelismisOdemeAdimlari.OdemeBitir)
                     {
                         throw new D10Exception(D10ErrorCodes.PriceIsMustError, "tutar alanı zorunludur");
                     }
@@ -279,8 +279,8 @@ namespace D10IntegrationLib
                 RequiredMessage[] requiredMessages = null;
 
                 if (
-                       StringHelper.Compare(this.paymentRequest.IslemTipi, "gelismisodeme")
-                       && this.paymentRequest.GelismisOdemeAdimi == "odemebitir"
+                       StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGelismisOdeme)
+                       && this.paymentRequest.GelismisOdemeAdimi == ApiConstants.GelismisOdemeAdimlari.OdemeBitir
                     )
                 {
                     requiredMessages = TagInfo.AllRequiredMessagesForPaymentOps[(int)Native.NativeFunctions.OperationTypes.BELBIM_KART_OKUMA];
@@ -308,8 +308,8 @@ namespace D10IntegrationLib
                 }
 
                 if (
-                    StringHelper.Compare(this.paymentRequest.IslemTipi, "gelismisodeme")
-                    && this.paymentRequest.GelismisOdemeAdimi == "odemebitir"
+                    StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGelismisOdeme)
+                    && this.paymentRequest.GelismisOdemeAdimi == ApiConstants.GelismisOdemeAdimlari.OdemeBitir
                     )
                 {
                     if (D10Bootstrapper.LastReceivedTag == (int)NativeFunctions.OperationTypes.INFORMATION_QUERY)
@@ -334,14 +334,14 @@ namespace D10IntegrationLib
                     }
                 }
                 else if (
-                    StringHelper.Compare(this.paymentRequest.IslemTipi, "odeme")
+                    StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiOdeme)
                     && D10Bootstrapper.LastRrn == this.paymentRequest.IstekReferansNumarasi
                     && PaymentFlowStatus.OdemeIstekGonderildi)
                 {
                     LogUtil.Info("Önceki IstekReferansNumarasi ile son IstekReferansNumarasi aynı...");
                     OnlyReceiveMessage(D10SettingsManager.D10Settings.D10MsgDurationTimeout);
                 }
-                else if (D10SettingsManager.D10Settings.ConnectionType.ToLower() == "serial")
+                else if (D10SettingsManager.D10Settings.ConnectionType.ToLower() == ApiConstants.CommTypeSerial)
                 {
                     #region [SendAndReceiveMessage]
 
@@ -353,7 +353,7 @@ namespace D10IntegrationLib
 
                     #endregion
                 }
-                else if (D10SettingsManager.D10Settings.ConnectionType.ToLower() == "ethernet")
+                else if (D10SettingsManager.D10Settings.ConnectionType.ToLower() == ApiConstants.CommTypeEthernet)
                 {
                     int tryCount = 1;
                     int sendTag = this.paymentRequest.OperationType;
@@ -431,8 +431,8 @@ namespace D10IntegrationLib
             try
             {
                 if (
-                    paymentRequest.IslemTipi == "gelismisodeme" &&
-                    paymentRequest.GelismisOdemeAdimi == "odemebitir"
+                    paymentRequest.IslemTipi == ApiConstants.IslemTipiGelismisOdeme &&
+                    paymentRequest.GelismisOdemeAdimi == ApiConstants.GelismisOdemeAdimlari.OdemeBitir
                     )
                 {
                     LogUtil.Info("GelismisOdeme Islemini Sonlandir");
@@ -457,88 +457,88 @@ namespace D10IntegrationLib
                 isSuccess = true;
                 this.paymentRequest.TagSaleType = null;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "satis"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiSatis))
             {
                 isSuccess = true;
-                this.paymentRequest.TagSaleType = 1;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.SATIS;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "taksitlisatis"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiTaksitliSatis))
             {
                 isSuccess = true;
-                this.paymentRequest.TagSaleType = 2;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.TAKSITLI_SATIS;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "puanlisatis"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiPuanliSatis))
             {
                 isSuccess = true;
-                this.paymentRequest.TagSaleType = 3;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.PUANLI_SATIS;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "iade"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiIade))
             {
-                this.paymentRequest.TagSaleType = 80;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.IADE;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "iptal"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiIptal))
             {
-                this.paymentRequest.TagSaleType = 48;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.IPTAL;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "onprovizyonkapa"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiOnProvizyonKapa))
             {
-                this.paymentRequest.TagSaleType = 5;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.ON_PROVIZYON_KAPAMA;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "vadefarklisatis"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiVadeFarkliSatis))
             {
-                this.paymentRequest.TagSaleType = 6;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.VADE_FARKLI_SATIS;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "onprovizyonacma"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiOnProvizyonAcma))
             {
-                this.paymentRequest.TagSaleType = 7;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.ON_PROVIZYON_ACMA;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "nakitislem"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiNakitIslem))
             {
-                this.paymentRequest.TagSaleType = 32;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.NAKIT_ISLEM;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "borcodeme"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiBorcOdeme))
             {
-                this.paymentRequest.TagSaleType = 33;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.BORC_ODEME;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "yemekkarti"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiYemekKarti))
             {
-                this.paymentRequest.TagSaleType = 64;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.YEMEK_KARTI;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "mobilodeme"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiMobilOdeme))
             {
-                this.paymentRequest.TagSaleType = 65;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.MOBIL_ODEME;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "yemekkartiiptal"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiYemekKartiIptal))
             {
-                this.paymentRequest.TagSaleType = 66;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.YEMEK_KARTI_IPTAL;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "cashback"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiCashback))
             {
-                this.paymentRequest.TagSaleType = 96;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.CASHBACK;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "sorgu"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiSorgu))
             {
-                this.paymentRequest.TagSaleType = 128;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.SORGU;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "loyaltycardmoney"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiLoyaltycardMoney))
             {
-                this.paymentRequest.TagSaleType = 129;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.LOYALTYCARD_MONEY;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "bkmexpress"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiBkmExpress))
             {
-                this.paymentRequest.TagSaleType = 144;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.BKM_EXPRESS;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "faturaodeme"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiFaturaOdeme))
             {
-                this.paymentRequest.TagSaleType = 145;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.FATURA_ODEME;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "belbimkartokuma"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiBelbimKartOkuma))
             {
-                this.paymentRequest.TagSaleType = 146;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.BELBIM_KART_OKUMA;
             }
-            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, "onprovizyoniade"))
+            else if (StringHelper.Compare(this.paymentRequest.SatisTipi, ApiConstants.SatisTipiOnProvizyonIade))
             {
-                this.paymentRequest.TagSaleType = 81;
+                this.paymentRequest.TagSaleType = (int)SaleTypes.ON_PROVIZYON_IADE;
             }
             else
             {
@@ -642,7 +642,7 @@ namespace D10IntegrationLib
         /// </summary>
         private void messageAppend(int tag)
         {
-            byte[] input = new byte[4096];
+            byte[] input = new byte[D10Constants.MaxTlvDataLen];
             TagInfo_st tagInfo = TagInfo.GetTagInfo(tag);
             if (tag == (int)NativeFunctions.MponParamTags.MP_TAG_SATIS_TIPI &&
                 tagInfo.val[0] == 0)
@@ -1194,7 +1194,7 @@ namespace D10IntegrationLib
                 if (msgTag == (int)NativeFunctions.MponParamTags.MP_TAG_ODEME_CEVAP)
                 {
 
-                    if (this.paymentRequest.SatisTipi == "belbimkartokuma")
+                    if (this.paymentRequest.SatisTipi == ApiConstants.SatisTipiBelbimKartOkuma)
                     {
                         return;
                     }
@@ -1637,7 +1637,7 @@ namespace D10IntegrationLib
             }
 
 
-            if (this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.SALE && this.paymentRequest.TagSaleType == 146)
+            if (this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.SALE && this.paymentRequest.TagSaleType == (int)SaleTypes.BELBIM_KART_OKUMA)
             {
                 this.ParseIncomingMessage(receivedTag, response);
                 return;
@@ -1770,7 +1770,7 @@ namespace D10IntegrationLib
 
         private void SendAck()
         {
-            var packet = new byte[] {6};
+            var packet = new byte[] { (byte)NativeFunctions.FramingConstants.ACK };
             var result = CommunicationManager.GetInstance().SendData(packet, 1);
         }
 
@@ -1790,7 +1790,7 @@ namespace D10IntegrationLib
         {
             try
             {
-                var packet = new byte[] { 4 };
+                var packet = new byte[] { (byte)NativeFunctions.FramingConstants.EOT };
                 var result = CommunicationManager.GetInstance().SendData(packet, 1);
             }
             catch (Exception ex)

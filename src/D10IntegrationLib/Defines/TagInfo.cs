@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using D10IntegrationLib.Tlv;
 using D10IntegrationLib.Utils;
 
 namespace D10IntegrationLib.Defines
@@ -15,9 +16,9 @@ namespace D10IntegrationLib.Defines
                                                                                new RequiredMessage(Constants.TAG_MERCHANT_ID, false), new RequiredMessage(Constants.TAG_TERMINAL_ID, false), new RequiredMessage(Constants.TAG_KURKODU, false),
                                                                                new RequiredMessage(Constants.TAG_TAKSIT_SAYISI, false), new RequiredMessage(Constants.TAG_ONDALIKYERI), 
                                                                                new RequiredMessage(Constants.TAG_BATCH_NO, false), new RequiredMessage(Constants.TAG_STAN_NO, false),
-                                                                               new RequiredMessage(14676497, false), new RequiredMessage(14676498, false), new RequiredMessage(Constants.TAG_INSTITUTION_ID, false),
-                                                                               new RequiredMessage(Constants.TAG_ALT_ISLEM_TIPI, false), new RequiredMessage(14676502, false), new RequiredMessage(Constants.TAG_EXT_TRX_OUT_MSG, false), 
-                                                                               new RequiredMessage(Constants.TAG_EXT_TRX_OUT_PARAM, false), new RequiredMessage(14676488, false), new RequiredMessage(Constants.TAG_EXT_EXP_DATE, false),
+                                                                               new RequiredMessage(TagsOfFields.HariciReferansNo, false), new RequiredMessage(TagsOfFields.HariciIsyeriNo, false), new RequiredMessage(Constants.TAG_INSTITUTION_ID, false),
+                                                                               new RequiredMessage(Constants.TAG_ALT_ISLEM_TIPI, false), new RequiredMessage(TagsOfFields.ProfitCenter, false), new RequiredMessage(Constants.TAG_EXT_TRX_OUT_MSG, false), 
+                                                                               new RequiredMessage(Constants.TAG_EXT_TRX_OUT_PARAM, false), new RequiredMessage(TagsOfFields.SaticiIbanNumarasi, false), new RequiredMessage(Constants.TAG_EXT_EXP_DATE, false),
                                                                                new RequiredMessage(Constants.TAG_ORJ_TUTAR, false), new RequiredMessage(Constants.TAG_CardlessReferenceNumber, false)};
 
         public static RequiredMessage[] paymentResponseReqiredMsgTags = { new RequiredMessage(Constants.TAG_MSG_SERIAL_NUMER), new RequiredMessage(Constants.TAG_REFERANS_NO, false), new RequiredMessage(Constants.TAG_OTORIZASYON_KODU), 
@@ -190,9 +191,9 @@ namespace D10IntegrationLib.Defines
             new TagInfo_st() { Tag=Constants.TAG_SLIP_BLOCK, minLength =-1, maxLength=-1,  padValue='\0',padType=PaddingStyle.PAD_NONE,type=ValueType.bcd,definition="SLIP_BLOCK"},
             //end take resp
             //device info
-            new TagInfo_st() { Tag=14663943, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE BRAND"},
-            new TagInfo_st() { Tag=14663944, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE MODE"},
-            new TagInfo_st() { Tag=14663945, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE SERIAL NO"},
+            new TagInfo_st() { Tag=TagsOfFields.tagMNGR_DEV_BRAND, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE BRAND"},
+            new TagInfo_st() { Tag=TagsOfFields.tagMNGR_DEV_MODEL, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE MODE"},
+            new TagInfo_st() { Tag=TagsOfFields.tagMNGR_DEV_SERIAL_NO, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="DEVICE SERIAL NO"},
             //end device info
             //encrypted tags                           
             new TagInfo_st() { Tag=Constants.TAG_YP_CRYPT, minLength =256, maxLength=256,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="CRYPT"},
@@ -205,20 +206,20 @@ namespace D10IntegrationLib.Defines
             new TagInfo_st() { Tag=Constants.TAG_DH_PRIME, minLength =256, maxLength=256,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.BYTE,definition="DH PRIME"},
             new TagInfo_st() { Tag=Constants.TAG_DH_GENERATOR, minLength =1, maxLength=1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.BYTE,definition="DH GENERATOR",val = new byte[] {0x01}},
             new TagInfo_st() { Tag=Constants.TAG_ERROR_RESPONSE_CODE,minLength =2, maxLength=2,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="ERROR RESPONSE CODE",val = Encoding.ASCII.GetBytes("00")},
-            new TagInfo_st() { Tag=14647818, minLength =3, maxLength=3,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.bcd,definition="TRN TIME"},
-            new TagInfo_st() { Tag=14647817, minLength =3, maxLength=3,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.bcd,definition="TRN DATE"},
+            new TagInfo_st() { Tag=TagsOfFields.tagMNGR_TRN_TIME, minLength =3, maxLength=3,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.bcd,definition="TRN TIME"},
+            new TagInfo_st() { Tag=TagsOfFields.tagMNGR_TRN_DATE, minLength =3, maxLength=3,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.bcd,definition="TRN DATE"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_DEVMARK, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciCihazUreticiMarkasi"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_DEVMODEL, minLength =-1, maxLength=-1,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciCihazModeli"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_SERIALNO, minLength =12, maxLength=16,  padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciCihazSeriNumarasi"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_APPLVERS, minLength =8,maxLength=10,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciCihazUygulamaVersiyonu"},
-            new TagInfo_st() { Tag=14676497, minLength =6,maxLength=20,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciReferansNo"},
-            new TagInfo_st() { Tag=14676498, minLength =1,maxLength=15,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciIsyeriNo"},
+            new TagInfo_st() { Tag=TagsOfFields.HariciReferansNo, minLength =6,maxLength=20,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciReferansNo"},
+            new TagInfo_st() { Tag=TagsOfFields.HariciIsyeriNo, minLength =1,maxLength=15,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciIsyeriNo"},
             new TagInfo_st() { Tag=Constants.TAG_INSTITUTION_ID, minLength =4,maxLength=4,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="INSTITUTION ID"},
             new TagInfo_st() { Tag=Constants.TAG_ALT_ISLEM_TIPI, minLength =1,maxLength=1,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.BYTE,definition="AltIslemTipi"},
-            new TagInfo_st() { Tag=14676502, minLength =1,maxLength=6,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="ProfitCenter"},
+            new TagInfo_st() { Tag=TagsOfFields.ProfitCenter, minLength =1,maxLength=6,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="ProfitCenter"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_TRX_OUT_MSG, minLength =1,maxLength=32,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciIslemIsmi"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_TRX_OUT_PARAM, minLength =1,maxLength=4,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="HariciKurumKodu"},
-            new TagInfo_st() { Tag=14676488, minLength =26,maxLength=26,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="SaticiIbanNumarasi"},
+            new TagInfo_st() { Tag=TagsOfFields.SaticiIbanNumarasi, minLength =26,maxLength=26,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="SaticiIbanNumarasi"},
             new TagInfo_st() { Tag=Constants.TAG_EXT_EXP_DATE, minLength =40,maxLength=160,padValue='0',padType=PaddingStyle.PAD_LEFT,type=ValueType.ascii,definition="SaticiUnvanBilgisi"},
             new TagInfo_st() { Tag=Constants.TAG_TemassizOncelikliBankaSecimi,minLength=-1, maxLength=-1,padValue='\0',padType=PaddingStyle.PAD_NONE,type=ValueType.BYTE,definition="TemassizOncelikliBankaSecimi"},
             new TagInfo_st() { Tag=Constants.TAG_TAG_TELEFON_NO, minLength =10, maxLength=10,padValue='\0',padType=PaddingStyle.PAD_NONE,type=ValueType.ascii,definition="TAG_TELEFON_NO"},
@@ -273,8 +274,8 @@ namespace D10IntegrationLib.Defines
                 {Constants.TAG_TOTAL_TRX_COUNT, "ToplamIslemSayisi"},
                 {Constants.TAG_APPL_VERS_INFO, "UygulamaVersiyonBilgisi"},
                 {Constants.TAG_CARD_PREFIX, "KartPrefix"},
-                {14624778, "LokalSaat"},
-                {14624777, "LokalTarih"},
+                {TagsOfFields.TAG_LOKALSAAT, "LokalSaat"},
+                {TagsOfFields.TAG_LOKALTARIH, "LokalTarih"},
                 //transaction tip 
                 {Constants.TAG_TRX_TYPE_PAYMENT_ACQUIRE, "OdemeAlIstek"}, //payment - taksit
                 {Constants.TAG_TRX_TYPE_PAYMENT_RESP_ACQUIRE, "OdemeAlCevap"}, //payment rsp taksit 

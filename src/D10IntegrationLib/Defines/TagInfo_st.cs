@@ -14,6 +14,6 @@ namespace D10IntegrationLib.Defines
         public String definition;
         public String interfaceControl;
 
-        public byte[] val = new byte[4096];
+        public byte[] val = new byte[D10Constants.MaxTlvDataLen];
     }
 }

@@ -77,7 +77,7 @@ namespace D10IntegrationLib.Native {
                     Tlv.Length |= pbyData[startIdx++];
                     byTagLen++;
                 }
-                if (Tlv.Length > 4096) {
+                if (Tlv.Length > D10Constants.MaxTlvDataLen) {
                     return false;
                 }
             }
@@ -94,11 +94,11 @@ namespace D10IntegrationLib.Native {
 
             int locIdx = TDataFrame.Length > 0 ? TDataFrame.Length : 0;
 
-            if (tag == 0 || ((TDataFrame.Length + length) > 4096)) {
+            if (tag == 0 || ((TDataFrame.Length + length) > D10Constants.MaxTlvDataLen)) {
                 return false;
             }
 
-            Tlv.Value = new byte[4096];
+            Tlv.Value = new byte[D10Constants.MaxTlvDataLen];
 
             if (AppendMultiple == false) {
                 if (FindTag(tag, ref Tlv, TDataFrame)) {
@@ -131,9 +131,9 @@ namespace D10IntegrationLib.Native {
         }
         public static byte[] PrepareMessage(int tag, TlvPacket tlvPacket) {
             int stxLength = 1;
-            byte[] stx = new byte[] { 0x02 };
+            byte[] stx = new byte[] { D10Constants.STX };
             int serial_NoLength = 12;
-            byte[] serial_No = ConvertUtils.AsciiToBytes("123456789012");
+            byte[] serial_No = ConvertUtils.AsciiToBytes(D10Constants.SerialNumber);
             int dataLength = tlvPacket.Length;
             byte[] dataPart = tlvPacket.Data;
             byte[] lenPart = ConvertUtils.CalculateTlvLenPart(new byte[tlvPacket.Length]);
@@ -158,7 +158,7 @@ namespace D10IntegrationLib.Native {
             byte[] crcCheckSum = ConvertUtils.CalculateCRC16(crcBytesBase);
 
             int etxLength = 1;
-            byte[] etx = new byte[] { 0x03 };
+            byte[] etx = new byte[] { D10Constants.ETX };
 
             int index = 0;
             byte[] retVal = new byte[stxLength + msgLenLength + serial_NoLength + dataPartLength + crcLength + etxLength];
