@@ -163,7 +163,7 @@ namespace D10IntegrationLib
                 }
                 else if (StringHelper.Compare(request.IslemTipi, ApiConstants.IslemTipiTeknikIptal))
                 {
-                    var dahiliHataKoduTag = response.PaymentDataList.Find(p => p.tag == ((int)TagValues.DahiliHataKodu).ToString("X6")); ;
+                    var dahiliHataKoduTag = response.PaymentDataList.Find(p => p.tag == ((int)TagValues.DahiliHataKodu).ToString("X6"));
 
                     if (dahiliHataKoduTag != null)
                     {
@@ -229,31 +229,31 @@ namespace D10IntegrationLib
                     {
                         switch (int.Parse(resp.PaymentDataList[i].tag, System.Globalization.NumberStyles.HexNumber))
                         {
-                            case (int)D10IntegrationLib.Defines.TagValues.GunSonuBilgileri:
+                            case (int)TagValues.GunSonuBilgileri:
                                 resp.PaymentDataList[i].parsedValue = GunSonuBilgi.GetGunsonuList(resp.PaymentDataList[i].value);
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.BankaGelenTumListe:
+                            case (int)TagValues.BankaGelenTumListe:
                                 resp.PaymentDataList[i].parsedValue = resp.BankList;
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.PuanBilgi:
+                            case (int)TagValues.PuanBilgi:
                                 resp.PaymentDataList[i].parsedValue = ParseFunctions.ParsePuanBilgi(resp.PaymentDataList[i].value);
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.UygulamaAkisBilgisi:
+                            case (int)TagValues.UygulamaAkisBilgisi:
                                 resp.PaymentDataList[i].parsedValue = ParseFunctions.GetUygulamaAkisBilgisi(resp.PaymentDataList[i].value);
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.DahiliHataKodu:
+                            case (int)TagValues.DahiliHataKodu:
                                 resp.PaymentDataList[i].parsedValue = ParseFunctions.GetDahiliHataKodu(resp.PaymentDataList[i].value);
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.QrGelenBankaListesi:
+                            case (int)TagValues.QrGelenBankaListesi:
                                 resp.PaymentDataList[i].parsedValue = ParseFunctions.ParseQrBankList(resp.PaymentDataList[i].value);
                                 break;
 
-                            case (int)D10IntegrationLib.Defines.TagValues.EsnekVeri:
+                            case (int)TagValues.EsnekVeri:
                                 if (op.receivedTag == (int)TxnTypes.OdemeCevapOk)
                                 {
                                     resp.PaymentDataList[i].parsedValue = ParseFunctions.ParseSerbestEsnekVeri(resp.PaymentDataList[i].value);

@@ -108,7 +108,7 @@ namespace D10IntegrationLib
 
                 if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiOdeme))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.SALE;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.SALE;
                     isSaleTypeConverted = ConvertSatisTipi();
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGelismisOdeme))
@@ -119,53 +119,53 @@ namespace D10IntegrationLib
                         throw new D10Exception(D10ErrorCodes.RequestMissingOrIncorrectField, "Islem tipi gelismisodeme ise gelismisodemeadimi dolu olmalidir ve dogru degeri almadlidir. mevcut deger " + this.paymentRequest?.GelismisOdemeAdimi);
                     }
 
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.SALE;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.SALE;
                     isSaleTypeConverted = ConvertSatisTipi();
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiGunsonu))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.END_OF_DAY;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.END_OF_DAY;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBankaListesi))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.BANK_LIST;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.BANK_LIST;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IsleTipiEcrOptions))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.CONFIG_USAGE_CONFIRM;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.CONFIG_USAGE_CONFIRM;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiIslemSorgu))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.TRANSACTION_INQUIRY;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.TRANSACTION_INQUIRY;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiEkNusha))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBakimBaslat))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.MAINTANENCE_START;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.MAINTANENCE_START;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiDurumBilgilendirme))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.POS_STATUS_INFORMATION;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.POS_STATUS_INFORMATION;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiTeknikIptal))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.TECHNICAL_CANCEL;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.TECHNICAL_CANCEL;
                     this.paymentRequest.TagSaleType = (int)SaleTypes.IPTAL;
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiBilgiSorgu))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.INFORMATION_QUERY;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.INFORMATION_QUERY;
                     if (this.paymentRequest.SatisTipi == ApiConstants.SatisTipiBelbimKartOkuma)
                     {
-                        this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.BELBIM_KART_OKUMA;
+                        this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.BELBIM_KART_OKUMA;
                     }
                 }
                 else if (StringHelper.Compare(this.paymentRequest.IslemTipi, ApiConstants.IslemTipiSerbestMesaj))
                 {
-                    this.paymentRequest.OperationType = (int)Native.NativeFunctions.OperationTypes.POS_TO_POS;
+                    this.paymentRequest.OperationType = (int)NativeFunctions.OperationTypes.POS_TO_POS;
 
                     string compressedJson = JsonConvert.SerializeObject(
                         JsonConvert.DeserializeObject(this.paymentRequest.EsnekVeri),
@@ -218,7 +218,7 @@ namespace D10IntegrationLib
 
                 #endregion [Tutar]
 
-                if (this.paymentRequest.OperationType == (int)Native.NativeFunctions.OperationTypes.SALE)
+                if (this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.SALE)
                 {
                     D10DbManager d10DbManager = new D10DbManager();
                     if (d10DbManager.IsRequestReferenceNumberExist(this.paymentRequest.IstekReferansNumarasi))
@@ -234,8 +234,8 @@ namespace D10IntegrationLib
                     paymentRequest.SlipOption = tmpSlipOption;
                 }
 
-                if (this.paymentRequest.OperationType == (int)Native.NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY ||
-                    this.paymentRequest.OperationType == (int)Native.NativeFunctions.OperationTypes.TRANSACTION_INQUIRY)
+                if (this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY ||
+                    this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.TRANSACTION_INQUIRY)
                 {
 
                     // BatchNo, StanNo ve AcquirerBankaId alanlarinin gelmedigi durumlarda orjinal odemeden loglanan aliyoruz.
@@ -265,8 +265,8 @@ namespace D10IntegrationLib
                         paymentRequest.AcquirerBankaId = this.paymentRequest.AcquirerBankaId.PadLeft(4, '0');
                 }
 
-                if (this.paymentRequest.OperationType == (int)Native.NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY ||
-                    this.paymentRequest.OperationType == (int)Native.NativeFunctions.OperationTypes.TRANSACTION_INQUIRY)
+                if (this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.ADDITIONAL_SLIP_COPY ||
+                    this.paymentRequest.OperationType == (int)NativeFunctions.OperationTypes.TRANSACTION_INQUIRY)
                 {
                     if (this.paymentRequest.SlipOption == 0)
                     {
@@ -283,7 +283,7 @@ namespace D10IntegrationLib
                        && this.paymentRequest.GelismisOdemeAdimi == ApiConstants.GelismisOdemeAdimlari.OdemeBitir
                     )
                 {
-                    requiredMessages = TagInfo.AllRequiredMessagesForPaymentOps[(int)Native.NativeFunctions.OperationTypes.BELBIM_KART_OKUMA];
+                    requiredMessages = TagInfo.AllRequiredMessagesForPaymentOps[(int)NativeFunctions.OperationTypes.BELBIM_KART_OKUMA];
                 }
                 else
                 {
@@ -583,21 +583,21 @@ namespace D10IntegrationLib
 
             string result = string.Format("{0,-30}: ", TagInfo.GetTagDescription(tag));
 
-            byte[] nullFilledByteArr = new byte[tagInfo.val.Length];
-            ByteUtils.Memset(nullFilledByteArr, (byte)0xFF, nullFilledByteArr.Length);
-            if (ByteUtils.Memcmp(tagInfo.val, nullFilledByteArr, tagInfo.val.Length))
+            byte[] ffFilledByteArr = new byte[tagInfo.val.Length];
+            ByteUtils.Memset(ffFilledByteArr, 0xFF, ffFilledByteArr.Length);
+            if (ByteUtils.Memcmp(tagInfo.val, ffFilledByteArr, tagInfo.val.Length))
             {
                 LogUtil.Warn("Tag value is not defined tag " + tag.ToString("X6"));
                 return "";
             }
 
-            if ((int)tagInfo.type == (int)ValueType.BYTE)
+            if (tagInfo.type == ValueType.BYTE)
             {
                 if (tag == (int)NativeFunctions.MponParamTags.MP_TAG_SATIS_TIPI)
                 {
                     if (tagInfo.val[0] != 0)
                     {
-                        result += Tlv.TagsOfFields.produceProcessTypeText[tagInfo.val[0]];
+                        result += TagsOfFields.produceProcessTypeText[tagInfo.val[0]];
                     }
 
                     string resultHex = "";
@@ -619,7 +619,7 @@ namespace D10IntegrationLib
                     result += byteChartHex;
                 }
             }
-            else if ((int)tagInfo.type == (int)ValueType.RawByte)
+            else if (tagInfo.type == ValueType.RawByte)
             {
                 string byteChartHex = BitConverter.ToString(tagInfo.val, 0, tagInfo.variableLen).Replace("-", "");
                 result += byteChartHex;
@@ -650,7 +650,7 @@ namespace D10IntegrationLib
                 return;
             }
 
-            if ((int)tagInfo.type == (int)ValueType.BCD)
+            if (tagInfo.type == ValueType.BCD)
             {
                 ByteUtils.MemCpy(input, tagInfo.val, 2 * tagInfo.minLength);
                 ByteUtils.AsciiNumsToBcd(input, 2 * tagInfo.minLength);
@@ -851,7 +851,7 @@ namespace D10IntegrationLib
                 {
                     int targetCount = 0;
 
-                    if ((int)tagInfo.type == (int)ValueType.BCD)
+                    if (tagInfo.type == ValueType.BCD)
                     {
                         targetCount = tagInfo.minLength * 2;
                     }
@@ -1294,7 +1294,7 @@ namespace D10IntegrationLib
             }
             else if (tag == (int)NativeFunctions.MponParamTags.MP_TAG_UYGULAMA_LISTESI)
             {
-                List<Defines.ApplicationInfo> applicationInfos = new List<Defines.ApplicationInfo>();
+                List<ApplicationInfo> applicationInfos = new List<ApplicationInfo>();
 
                 ParseFunctions.parseUygulamaListesi(tagData, ref str, applicationInfos);
 
@@ -1771,7 +1771,7 @@ namespace D10IntegrationLib
         private void SendAck()
         {
             var packet = new byte[] { (byte)NativeFunctions.FramingConstants.ACK };
-            var result = CommunicationManager.GetInstance().SendData(packet, 1);
+            CommunicationManager.GetInstance().SendData(packet, 1);
         }
 
         /// <summary>
@@ -1791,7 +1791,7 @@ namespace D10IntegrationLib
             try
             {
                 var packet = new byte[] { (byte)NativeFunctions.FramingConstants.EOT };
-                var result = CommunicationManager.GetInstance().SendData(packet, 1);
+                CommunicationManager.GetInstance().SendData(packet, 1);
             }
             catch (Exception ex)
             {

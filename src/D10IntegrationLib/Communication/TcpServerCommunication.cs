@@ -74,7 +74,7 @@ namespace D10IntegrationLib.Communication
                     garbageclient = client;
                     client = listener.Accept();
 
-                    LogUtil.Info($"New connection accepted from: {(IPEndPoint) client.RemoteEndPoint}");
+                    LogUtil.Info($"New connection accepted from: {client.RemoteEndPoint}");
 
                     garbageclient?.Close();
                 }
