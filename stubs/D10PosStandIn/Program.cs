@@ -1,8 +1,8 @@
 // D10PosStandIn: a plain stand-in for the D10 payment terminal (POS). The terminal is a device and is not
 // rebuilt here; this program only lets D10IntegrationLib run every job end to end, over TCP (it connects to
 // the ECR's server) or over the POS end of a socat pty pair. It answers from what it receives and from its
-// own small state (batch, STAN counter, stored transactions, ECR options, point balance); see
-// shared/pos-standin.md. It does not reference the library.
+// own small state (batch, STAN counter, stored transactions, ECR options, point balance). It does not
+// reference the library.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -39,7 +39,7 @@ namespace D10IntegrationLib.Tests
     {
     }
 
-    /// <summary>Every job of shared/jobs.md through D10IntegrationApi.D10Operation, as a cash register calls it.</summary>
+    /// <summary>Every job through D10IntegrationApi.D10Operation, as a cash register calls it.</summary>
     [Collection("D10")]
     public class JobTests
     {

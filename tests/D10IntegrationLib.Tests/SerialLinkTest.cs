@@ -10,7 +10,7 @@ using Xunit;
 namespace D10IntegrationLib.Tests
 {
     /// <summary>
-    /// Job 18. The medium is chosen once per process, so the serial link runs in a process of its own: the
+    /// The serial link. The medium is chosen once per process, so the serial link runs in a process of its own: the
     /// example, as built, with a serial configuration, over a socat pty pair whose other end the stand-in holds.
     /// </summary>
     public class SerialLinkTest
