@@ -1094,8 +1094,6 @@ namespace D10IntegrationLib
         {
             LogUtil.StepLog("ParseIncomingMessage");
 
-            byte[] TDataTmpFrameCopy = new byte[TDataTmpFrame.Length];
-            Array.Copy(TDataTmpFrame.Data, TDataTmpFrameCopy, TDataTmpFrame.Length);
             RequiredMessage[] messageTags = TagInfo.AllRequiredMessagesForPaymentOps[msgTag];
 
             var mesajText = "ResponseTags:\n";
@@ -1299,7 +1297,6 @@ namespace D10IntegrationLib
                 ParseFunctions.parseUygulamaListesi(tagData, ref str, applicationInfos);
 
                 this.paymentResponse.BankList = new List<BankListResponse>();
-                List<string> bankList = new List<string>();
                 for (int i = 0; i < applicationInfos.Count(); i++)
                 {
                     BankListResponse bankListResponse = new BankListResponse();
@@ -1310,10 +1307,6 @@ namespace D10IntegrationLib
                     }
 
                     int statusCode = (applicationInfos[i].errorCode[0] << 8) + applicationInfos[i].errorCode[1];
-
-                    string statusText = TagsOfFields.bank_appstateText.Keys.Contains((ushort)statusCode) ? TagsOfFields.bank_appstateText[(ushort)statusCode] : "";
-                    string desc = bankStr + "\t" + System.Text.Encoding.GetEncoding("iso-8859-9").GetString(applicationInfos[i].version) + "\t" + statusText;
-                    bankList.Add(desc);
 
                     bankListResponse.BankAccId = Converter.ByteArrayToHexString(applicationInfos[i].acqId);
                     bankListResponse.BankName = bankStr;
