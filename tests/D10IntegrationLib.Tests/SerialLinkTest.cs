@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using D10IntegrationLib.Communication;
 using D10PosStandIn;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -19,11 +21,9 @@ namespace D10IntegrationLib.Tests
         public void Odeme_Runs_Over_A_Serial_Pty_Pair()
         {
             string dir = Directory.CreateTempSubdirectory("d10serial").FullName;
-            var socat = Process.Start("socat", $"pty,raw,echo=0,link={dir}/ttyECR pty,raw,echo=0,link={dir}/ttyPOS");
+            var socat = StartPtyPair(dir);
             try
             {
-                for (int i = 0; i < 100 && !(File.Exists(dir + "/ttyECR") && File.Exists(dir + "/ttyPOS")); i++)
-                    Thread.Sleep(50);
                 new Thread(() => new PosStandIn(TextWriter.Null).RunSerial(dir + "/ttyPOS")) { IsBackground = true }.Start();
 
                 string app = CopyExample(dir);
@@ -53,6 +53,41 @@ namespace D10IntegrationLib.Tests
             {
                 socat.Kill();
             }
+        }
+
+        [Fact]
+        public void SerialPort_Keeps_A_Packet_Sent_In_Two_Chunks_Across_A_Timeout()
+        {
+            string dir = Directory.CreateTempSubdirectory("d10serial").FullName;
+            var socat = StartPtyPair(dir);
+            try
+            {
+                var ecr = new SerialPortCommunication(dir + "/ttyECR", 115200, 8, 0, 0);
+                ecr.Open();
+                using (var pos = new FileStream(dir + "/ttyPOS", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+                {
+                    var receive = Task.Run(() => ecr.ReceiveData(5, 3000));
+                    pos.Write(new byte[] { 1, 2, 3 });
+                    Thread.Sleep(1500); // past the one-second read timeout: the first chunk is kept
+                    pos.Write(new byte[] { 4, 5 });
+
+                    Assert.Equal(CommunicationStatus.Success, receive.Result.CommunicationStatus);
+                    Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, receive.Result.ReceivedData);
+                }
+                ecr.Close();
+            }
+            finally
+            {
+                socat.Kill();
+            }
+        }
+
+        static Process StartPtyPair(string dir)
+        {
+            var socat = Process.Start("socat", $"pty,raw,echo=0,link={dir}/ttyECR pty,raw,echo=0,link={dir}/ttyPOS");
+            for (int i = 0; i < 100 && !(File.Exists(dir + "/ttyECR") && File.Exists(dir + "/ttyPOS")); i++)
+                Thread.Sleep(50);
+            return socat;
         }
 
         /// <summary>The example's build output (built before the tests) in a folder of this test's own.</summary>

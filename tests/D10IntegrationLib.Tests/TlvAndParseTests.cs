@@ -150,7 +150,7 @@ namespace D10IntegrationLib.Tests
         }
 
         [Fact]
-        public void TcpServer_Counts_A_Packet_Sent_In_Two_Chunks_And_Opens_Again_After_Close()
+        public void TcpServer_Keeps_A_Packet_Sent_In_Two_Chunks_Across_A_Timeout_And_Opens_Again_After_Close()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -166,10 +166,11 @@ namespace D10IntegrationLib.Tests
                     Thread.Sleep(300); // accepted
                     var receive = Task.Run(() => server.ReceiveData(5, 3000));
                     pos.GetStream().Write(new byte[] { 1, 2, 3 });
-                    Thread.Sleep(200);
+                    Thread.Sleep(1500); // past the one-second receive timeout: the first chunk is kept
                     pos.GetStream().Write(new byte[] { 4, 5 });
 
                     Assert.Equal((CommunicationStatus.Success, 5), (receive.Result.CommunicationStatus, receive.Result.ReceivedDataSize));
+                    Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, receive.Result.ReceivedData);
                     server.Close();
                 }
             }

@@ -135,6 +135,9 @@ namespace D10IntegrationLib.Communication
 
             LogUtil.Warn(string.Format("Remaining time: {0}", receiveTimeout - receiveWaitedMs));
 
+            int receivedTotalDataSize = 0;
+            byte[] receivedData = new byte[expectedDataSize];
+
             while (true)
             {
                 try
@@ -142,10 +145,7 @@ namespace D10IntegrationLib.Communication
                     CheckCancelStatus();
                     serialPort.ReadTimeout = 1000;
 
-                    int receivedTotalDataSize = 0;
-
                     int receivedPartDataSize = 0;
-                    byte[] receivedData = new byte[expectedDataSize];
                     while (receivedTotalDataSize < expectedDataSize)
                     {
                         receivedPartDataSize = serialPort.Read(receivedData, receivedTotalDataSize, expectedDataSize - receivedTotalDataSize);

@@ -198,6 +198,9 @@ namespace D10IntegrationLib.Communication
 
             ReceivedPacket rtnValue;
 
+            var receivedTotal = 0;
+            byte[] buffer = new byte[expectedDataSize];
+
             while (true)
             {
                 try
@@ -206,9 +209,7 @@ namespace D10IntegrationLib.Communication
 
                     client.ReceiveTimeout = 1000;
 
-                    var receivedTotal = 0;
                     var received = 0;
-                    byte[] buffer = new byte[expectedDataSize];
                     SocketError errorCode;
 
                     while (receivedTotal < expectedDataSize)
