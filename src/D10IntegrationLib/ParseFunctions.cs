@@ -50,8 +50,8 @@ namespace D10IntegrationLib
         {
             for (int i = 0; i < Tlv.Length; ++i)
             {
-                str += (char)((Tlv.Value[i] >> 4) + '0');
-                str += (char)((Tlv.Value[i] & 0xf) + '0');
+                str += (Tlv.Value[i] >> 4).ToString("X");
+                str += (Tlv.Value[i] & 0xf).ToString("X");
             }
 
             if (Tlv.Length % 12 != 0) return false;

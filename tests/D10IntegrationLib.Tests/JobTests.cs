@@ -249,7 +249,7 @@ namespace D10IntegrationLib.Tests
             Assert.Equal(0, response.Result.ResultCode);
             var banks = (List<BankListResponse>)Find(response, (int)TagValues.BankaGelenTumListe).parsedValue;
             Assert.Equal(("0062", "Garanti Bankası", "Başarılı", "01.02.03"), (banks[0].BankAccId, banks[0].BankName, banks[0].BankStatus, banks[0].BankVersion));
-            Assert.StartsWith("00620000", Value(response, TagValues.BankaGelenTumListe));
+            Assert.StartsWith("0062000030312E30322E3033", Value(response, TagValues.BankaGelenTumListe));
         }
 
         // 8

@@ -123,12 +123,12 @@ namespace D10IntegrationLib.Tests
         [Fact]
         public void ParseUygulamaListesi_Writes_The_Value_As_Hex_Digits()
         {
-            var tlv = new NativeFunctions.TagData { Length = 12, Value = Convert.FromHexString("0062" + "0000" + "3031303230333030") };
+            var tlv = new NativeFunctions.TagData { Length = 12, Value = Convert.FromHexString("0062" + "0000" + "30312E30322E3033") };
             string text = "";
             var infos = new System.Collections.Generic.List<ApplicationInfo>();
 
             Assert.True(ParseFunctions.parseUygulamaListesi(tlv, ref text, infos));
-            Assert.Equal("006200003031303230333030", text);
+            Assert.Equal("0062000030312E30322E3033", text);
             Assert.Equal(new byte[] { 0x00, 0x62 }, infos[0].acqId);
         }
 
