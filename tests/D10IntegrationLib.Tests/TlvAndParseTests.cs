@@ -9,6 +9,7 @@ using D10IntegrationLib;
 using D10IntegrationLib.Communication;
 using D10IntegrationLib.Defines;
 using D10IntegrationLib.Native;
+using D10IntegrationLib.Utils;
 using Xunit;
 
 namespace D10IntegrationLib.Tests
@@ -75,6 +76,14 @@ namespace D10IntegrationLib.Tests
                 .Concat(Encoding.ASCII.GetBytes("123456789012"))
                 .Concat(new byte[] { 0xFF, 0x8A, 0x7D, 0x07, 0xDF, 0x82, 0x08, 0x03, 0x00, 0x00, 0x01, 0x5A, 0x7E, 0x03 });
             Assert.Equal(expected.ToArray(), frame);
+        }
+
+        [Fact]
+        public void Memcmp_Compares_From_The_Given_Offsets()
+        {
+            // PaymentOperation leaves an optional tag out only when each of its bytes, compared at offset i, is 0xFF
+            Assert.False(ByteUtils.Memcmp(new byte[] { 0xFF, 0x01 }, new byte[] { 0xFF }, 1, 1));
+            Assert.True(ByteUtils.Memcmp(new byte[] { 0x01, 0xFF }, new byte[] { 0x00, 0xFF }, 1, 1, 1));
         }
 
         [Fact]

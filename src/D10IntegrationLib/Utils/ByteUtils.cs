@@ -29,7 +29,7 @@ namespace D10IntegrationLib.Utils {
 
         public static bool Memcmp(byte[] arr1, byte[] arr2, int len, int srcIdx = 0, int dstIdx = 0) {
             for (int i = 0; i < len; i++)
-                if (arr1[i] != arr2[i])
+                if (arr1[i + srcIdx] != arr2[i + dstIdx])
                     return false;
             return true;
         }
