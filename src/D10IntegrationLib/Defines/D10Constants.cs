@@ -47,6 +47,8 @@ namespace D10IntegrationLib.Defines
             {
                 case OK:
                     return "OK";
+                case TIMEOUT:
+                    return "TIMEOUT";
                 case ERR_NOK:
                     return "ERR_NOK";
                 case ERR_NOCONN:
