@@ -50,8 +50,7 @@ namespace D10IntegrationLib
         {
             for (int i = 0; i < Tlv.Length; ++i)
             {
-                str += (Tlv.Value[i] >> 4).ToString("X");
-                str += (Tlv.Value[i] & 0xf).ToString("X");
+                str += Tlv.Value[i].ToString("X2");
             }
 
             if (Tlv.Length % 12 != 0) return false;
